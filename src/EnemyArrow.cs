@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class EnemyArrow : MonoBehaviour
+{
+    public void OnCollisionEnter(Collision collision)
+    {
+        Player playerController = (Player)collision.gameObject.GetComponent("Player");
+
+        // Not destroyed here, so each further contact hurts the player again.
+        if (playerController != null)
+        {
+            Player player = (Player)playerController.GetComponent(typeof(Player));
+            player.AttackedByArrow();
+        }
+    }
+}

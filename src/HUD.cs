@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+
+[Serializable]
+public class HUD : MonoBehaviour
+{
+    //gui
+	public GUISkin skin;
+	//player
+	public GameObject player;
+	Rect windowRect;
+	Player playerScript;
+
+    public virtual void Start()
+    {
+        playerScript = ((Player)(player.GetComponent(typeof(Player))));
+    }
+
+    public virtual void OnGUI()
+    {
+        // Hidden while a chest window pauses the game.
+        if (Time.timeScale == 0)
+        {
+            return;
+        }
+
+        float windowWidth = 650;
+        float windowHeight = 200;
+
+        float posX = (Screen.width - windowWidth) / 2;
+        // Adding 40 pushes the window 40 px below the bottom edge, so only the top part shows.
+        float posY = Screen.height - windowHeight + 40;
+
+        Rect rect = new Rect(posX, posY, windowWidth, windowHeight);
+
+        GUI.skin = skin;
+        windowRect = GUI.Window(0, rect, WindowFunc, string.Empty);
+    }
+	
+	public virtual void  WindowFunc ( int windowID) {
+	// Reads windowRect from the previous OnGUI call, so the very first frame sees width 0.
+	FancyTop(windowRect.width);
+    GUILayout.Space(55);
+    GUILayout.Label("Health - " + playerScript.health + "%        Arrows - " + playerScript.arrows + "         Bombs - " + playerScript.bombs, "PlainText");
+								}  
+	        
+    public virtual void FancyTop(float topX){
+      // Centres the decorations on the window width. With width 650, they sit at x 261, 298 and
+      // 305.
+      int imageX = (int)(topX/2 - 64);
+      int imageY = (int)(topX/2 - 27);
+      int imageZ = (int)(topX/2 - 20);
+      
+      // The zero-size rects rely on the skin styles to give the real image size.
+      GUI.Label(new Rect(imageX, 18, 0, 0), "", "GoldLeaf");
+      GUI.Label(new Rect(imageY,3,0,0), "","IconFrame");
+      GUI.Label(new Rect(imageZ,12,0,0), "","Skull");
+     }
+
+    public virtual void Main()
+    {
+    }
+
+}
