@@ -7,11 +7,11 @@ public class EnemyArrow : MonoBehaviour
     {
         Player playerController = (Player)collision.gameObject.GetComponent("Player");
 
-        // Not destroyed here, so each further contact hurts the player again.
         if (playerController != null)
         {
             Player player = (Player)playerController.GetComponent(typeof(Player));
             player.AttackedByArrow();
+            Destroy(this.gameObject);
         }
     }
 }

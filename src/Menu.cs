@@ -34,6 +34,12 @@ public partial class Menu : MonoBehaviour
         EnableCameraLook(true);
     }
 
+    void EnableCameraLook(bool enable)
+    {
+        ((Behaviour)player.GetComponent("MouseLook")).enabled = enable;
+        ((Behaviour)playerCamera.GetComponent("MouseLook")).enabled = enable;
+    }
+
     public void OnGUI()
     {
         if (!shouldShowMenu) return;

@@ -30,7 +30,7 @@ public class OrcArcher : MonoBehaviour
     {
         // A dead orc stays in the scene for one second before it is destroyed. This keeps it from
         // acting during that second.
-        if (health == 0)
+        if (health <= 0)
         {
             return;
         }
@@ -165,9 +165,6 @@ public class OrcArcher : MonoBehaviour
     public virtual void AttackedBySword()
     {
         health--;
-
-        // The health == 0 checks below and in Update mean one hit too many would take health
-        // negative and go unnoticed.
         if (health == 0)
         {
             agent.Stop();

@@ -181,6 +181,10 @@ public class Player : MonoBehaviour
 
         arrow.Play();
 
+        RaycastHit hitInfo;
+        if (Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0)), out hitInfo))
+            enemy = hitInfo.collider.GetComponent<Enemy>();
+
         // Spawns at the near clip plane through the screen centre, so the arrow leaves from the
         // crosshair.
         Vector3 origin = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height / 2, Camera.main.nearClipPlane));
@@ -213,6 +217,9 @@ public class Player : MonoBehaviour
         {
             script.AttackedBySword();
         }
+
+        if (hitInfo1.distance < 15)
+            enemy = hitInfo1.collider.GetComponent<Enemy>();
     }
 
     public virtual void Bomb()
@@ -245,8 +252,7 @@ public class Player : MonoBehaviour
 
     public virtual void Hurt()
     {
-        // Every hit costs 10 health. Only this path sets lost. Damage from orc swords and arrows
-        // lowers health but never ends the game.
+        // Every hit costs 10 health.
         health = health - 10;
         if (!(grunt.isPlaying))
         {
@@ -262,11 +268,15 @@ public class Player : MonoBehaviour
     public virtual void AttackedBySword()
     {
         health = health - 20;
+        if (health <= 0)
+            lost = true;
     }
 
     public virtual void AttackedByArrow()
     {
         health = health - 10;
+        if (health <= 0)
+            lost = true;
     }
 
     public virtual void Main()
