@@ -58,7 +58,7 @@ namespace UnityEngine
                     if (scene.Contains(routine.Item1.gameObject))
                         Resume(routine.Item1, routine.Item2);
                 }
-            Start();
+            Start(); // what Update and the coroutines made starts before it moves
             foreach (Rigidbody body in Components<Rigidbody>())
                 Fly(body, dt);
             foreach (NavMeshAgent agent in Components<NavMeshAgent>())
@@ -81,8 +81,11 @@ namespace UnityEngine
             Input.axes.Clear();
             Input.click = null;
             if (pending != null)
-                Load(pending.Value);
-            pending = null;
+            {
+                int level = pending.Value;
+                pending = null;
+                Load(level);
+            }
         }
 
         static void Start()
