@@ -67,10 +67,11 @@ namespace UnityEngine
             foreach (Animation animation in Components<Animation>())
                 animation.Advance(dt);
             See();
-            screen.Clear();
-            foreach (MonoBehaviour behaviour in Components<MonoBehaviour>())
-                if (behaviour.enabled && behaviour.started)
-                    behaviour.Send("OnGUI");
+            // As in Unity, a click gets an OnGUI pass of its own before the one that draws.
+            if (Input.click != null)
+                GUIPass();
+            Input.click = null;
+            GUIPass();
             foreach (var doomed in destroys.Where(d => Time.time >= d.Value).ToList())
             {
                 destroys.Remove(doomed);
@@ -79,7 +80,6 @@ namespace UnityEngine
             Input.keys.Clear();
             Input.buttons.Clear();
             Input.axes.Clear();
-            Input.click = null;
             if (pending != null)
             {
                 int level = pending.Value;
@@ -97,6 +97,14 @@ namespace UnityEngine
                     if (behaviour.Send("Start") is IEnumerator routine)
                         Resume(behaviour, routine);
                 }
+        }
+
+        static void GUIPass()
+        {
+            screen.Clear();
+            foreach (MonoBehaviour behaviour in Components<MonoBehaviour>())
+                if (behaviour.enabled && behaviour.started)
+                    behaviour.Send("OnGUI");
         }
 
         // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds that much game time.
