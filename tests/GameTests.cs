@@ -7,7 +7,7 @@ using Xunit;
 // One test a job of the game, played through the example's level 0 and the engine's frame loop.
 public class GameTests
 {
-    protected Player player;
+    Player player;
 
     public GameTests()
     {
@@ -15,13 +15,13 @@ public class GameTests
         player = Find("Player").GetComponent<Player>();
     }
 
-    protected static GameObject Find(string name) { return GameObject.Find(name); }
-    protected static bool Shows(string text) { return Engine.screen.Any(l => l.Contains(text)); }
-    protected static string Clip(string name) { return Find(name).animation.Playing(); }
-    protected static Enemy[] Monsters() { return Engine.Components<Enemy>().ToArray(); }
+    static GameObject Find(string name) { return GameObject.Find(name); }
+    static bool Shows(string text) { return Engine.screen.Any(l => l.Contains(text)); }
+    static string Clip(string name) { return Find(name).animation.Playing(); }
+    static Enemy[] Monsters() { return Engine.Components<Enemy>().ToArray(); }
 
     // The orc's energy bar: the black box, then the green part sized by its health.
-    protected static string[] Bar() { return Engine.screen.Where(l => l.StartsWith("Box")).Select(l => l.Split(' ')[2]).ToArray(); }
+    static string[] Bar() { return Engine.screen.Where(l => l.StartsWith("Box")).Select(l => l.Split(' ')[2]).ToArray(); }
 
     [Fact]
     public void StartShowsHudStatusCrosshairAndTwoMonsters()
@@ -54,6 +54,7 @@ public class GameTests
         Host.Do("aim -8 1.6 10");
         Host.Do("hold Fire1");
         Host.Do("wait 1.1");
+        // An arrow that first hit the rock no longer hurts the orc that walks into it.
         GameObject orc = Find("OrcArcher1");
         orc.transform.position = Find("Arrow(Clone)").transform.position;
         Host.Do("goto 0 1 -140");
