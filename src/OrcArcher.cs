@@ -16,6 +16,8 @@ public class OrcArcher : MonoBehaviour
     GameObject player;
     Player playerScript;
 	bool showEnergyBar;
+	Texture2D blackTex;
+	Texture2D greenTex;
 
     public virtual void Start()
     {
@@ -24,6 +26,8 @@ public class OrcArcher : MonoBehaviour
         agent = (NavMeshAgent)GetComponent(typeof(NavMeshAgent));
         player = GameObject.Find("Player");
         playerScript = ((Player)(player.GetComponent(typeof(Player))));
+        blackTex = MakeTex(2, 2, Color.black);
+        greenTex = MakeTex(2, 2, Color.green);
     }
 
     public virtual void Update()
@@ -83,11 +87,9 @@ public class OrcArcher : MonoBehaviour
 			float posY = Screen.height - orcPos.y - boxHeight / 2;
 
 			GUIStyle style = new GUIStyle ();
-			// New textures are created on every GUI call for every visible orc, and none are
-			// destroyed.
-			style.normal.background = MakeTex (2, 2, Color.black);
+			style.normal.background = blackTex;
 			GUI.Box (new Rect (posX, posY, boxWidth, boxHeight), string.Empty, style);
-			style.normal.background = MakeTex (2, 2, Color.green);
+			style.normal.background = greenTex;
 			GUI.Box (new Rect (posX, posY, width, boxHeight), string.Empty, style);
 
 		}
