@@ -52,7 +52,7 @@ public class Chest : MonoBehaviour
     {
         // Checks for a Player component so that other colliders, such as arrows, do not show the
         // prompt.
-        if (closed && (Player)other.gameObject.GetComponent(typeof(Player)) != null)
+        if (closed && other.gameObject.GetComponent(typeof(Player)) != null)
         {
             showMsg = true;
         }
@@ -60,7 +60,7 @@ public class Chest : MonoBehaviour
 
     public virtual void OnTriggerExit(Collider other)
     {
-        if ((Player)other.gameObject.GetComponent(typeof(Player)) != null)
+        if (other.gameObject.GetComponent(typeof(Player)) != null)
         {
             showMsg = false;
         }

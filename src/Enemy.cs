@@ -37,7 +37,7 @@ public class Enemy : MonoBehaviour
         AudioSource[] audios = GetComponents<AudioSource>();
         // The second source is the sword sound. The first is played through audio for growls and
         // death.
-        sword = (AudioSource)audios[1];
+        sword = audios[1];
     }
 
     public virtual void Update()

@@ -9,8 +9,7 @@ public class EnemyArrow : MonoBehaviour
 
         if (playerController != null)
         {
-            Player player = (Player)playerController.GetComponent(typeof(Player));
-            player.AttackedByArrow();
+            playerController.AttackedByArrow();
             Destroy(this.gameObject);
         }
     }

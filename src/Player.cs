@@ -211,7 +211,7 @@ public class Player : MonoBehaviour
             return;
         }
 
-        OrcArcher script = ((OrcArcher)(((GameObject)hitInfo1.collider.gameObject).GetComponent(typeof(OrcArcher))));
+        OrcArcher script = ((OrcArcher)(hitInfo1.collider.gameObject.GetComponent(typeof(OrcArcher))));
         // Sword reach is under 15 units and only orc archers take sword damage.
         if (!(hitInfo1.distance >= 15) && !(script == null))
         {
