@@ -45,17 +45,17 @@ public class HUD : MonoBehaviour
     GUILayout.Label("Health - " + playerScript.health + "%        Arrows - " + playerScript.arrows + "         Bombs - " + playerScript.bombs, "PlainText");
 								}  
 	        
-    public virtual void FancyTop(float topX){
+    public virtual void FancyTop(float width){
       // Centres the decorations on the window width. With width 650, they sit at x 261, 298 and
       // 305.
-      int imageX = (int)(topX/2 - 64);
-      int imageY = (int)(topX/2 - 27);
-      int imageZ = (int)(topX/2 - 20);
+      int goldLeafX = (int)(width/2 - 64);
+      int iconFrameX = (int)(width/2 - 27);
+      int skullX = (int)(width/2 - 20);
       
       // The zero-size rects rely on the skin styles to give the real image size.
-      GUI.Label(new Rect(imageX, 18, 0, 0), "", "GoldLeaf");
-      GUI.Label(new Rect(imageY,3,0,0), "","IconFrame");
-      GUI.Label(new Rect(imageZ,12,0,0), "","Skull");
+      GUI.Label(new Rect(goldLeafX, 18, 0, 0), "", "GoldLeaf");
+      GUI.Label(new Rect(iconFrameX,3,0,0), "","IconFrame");
+      GUI.Label(new Rect(skullX,12,0,0), "","Skull");
      }
 
     public virtual void Main()
