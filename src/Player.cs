@@ -11,7 +11,7 @@ public class Player : MonoBehaviour
     public int health;
     public int bombs;
     public int arrows;
-    GameObject player;
+    GameObject archer;
     Enemy enemy;
     AudioSource sword;
     AudioSource arrow;
@@ -28,7 +28,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public virtual IEnumerator Start()
     {
-        player = GameObject.Find("human_archer_animation");
+        archer = GameObject.Find("human_archer_animation");
 
         enemy = null;
         health = 80;
@@ -105,19 +105,19 @@ public class Player : MonoBehaviour
 
     public virtual void Move()
     {
-        player.animation.CrossFade("run");
+        archer.animation.CrossFade("run");
     }
 
     public virtual void Idle()
     {
-        player.animation.CrossFade("idle");
+        archer.animation.CrossFade("idle");
     }
 
     public virtual void OnMoving()
     {
         if (!IsFiring() && !IsAttacking())
         {
-            player.animation.CrossFade("run");
+            archer.animation.CrossFade("run");
         }
 
         if (!(footsteps.isPlaying))
@@ -130,7 +130,7 @@ public class Player : MonoBehaviour
     {
         if (!IsFiring() && !IsAttacking())
         {
-            player.animation.CrossFade("idle");
+            archer.animation.CrossFade("idle");
         }
 
         footsteps.Stop();
@@ -149,10 +149,10 @@ public class Player : MonoBehaviour
     {
         // Counts as firing only during the first half of the clip. For a 1.0 s clip, firing is
         // true until time 0.5.
-        bool firing = player.animation.IsPlaying("archer_combat_fire");
+        bool firing = archer.animation.IsPlaying("archer_combat_fire");
         if (firing)
         {
-            firing = player.animation["archer_combat_fire"].time < player.animation["archer_combat_fire"].length / 2;
+            firing = archer.animation["archer_combat_fire"].time < archer.animation["archer_combat_fire"].length / 2;
         }
 
         return firing;
@@ -160,10 +160,10 @@ public class Player : MonoBehaviour
 
     public virtual bool IsAttacking()
     {
-        bool attacking = player.animation.IsPlaying("melee_attack_1");
+        bool attacking = archer.animation.IsPlaying("melee_attack_1");
         if (attacking)
         {
-            attacking = player.animation["melee_attack_1"].time < player.animation["melee_attack_1"].length / 2;
+            attacking = archer.animation["melee_attack_1"].time < archer.animation["melee_attack_1"].length / 2;
         }
 
         return attacking;
@@ -177,7 +177,7 @@ public class Player : MonoBehaviour
             return;
         }
 
-        player.animation.CrossFade("archer_combat_fire");
+        archer.animation.CrossFade("archer_combat_fire");
 
         arrow.Play();
 
@@ -197,29 +197,29 @@ public class Player : MonoBehaviour
 
     public virtual void AttackBySword()
     {
-        player.animation.CrossFade("melee_attack_1");
+        archer.animation.CrossFade("melee_attack_1");
 
         sword.PlayDelayed(0.3f);
 
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-        RaycastHit hitInfo1 = new RaycastHit();
+        RaycastHit hitInfo = new RaycastHit();
         // The hit result stays default when nothing is hit, so the null collider check below
         // covers a miss.
-        Physics.Raycast(ray, out hitInfo1);
-        if (hitInfo1.collider == null)
+        Physics.Raycast(ray, out hitInfo);
+        if (hitInfo.collider == null)
         {
             return;
         }
 
-        OrcArcher script = ((OrcArcher)(hitInfo1.collider.gameObject.GetComponent(typeof(OrcArcher))));
+        OrcArcher orcArcher = ((OrcArcher)(hitInfo.collider.gameObject.GetComponent(typeof(OrcArcher))));
         // Sword reach is under 15 units and only orc archers take sword damage.
-        if (!(hitInfo1.distance >= 15) && !(script == null))
+        if (!(hitInfo.distance >= 15) && !(orcArcher == null))
         {
-            script.AttackedBySword();
+            orcArcher.AttackedBySword();
         }
 
-        if (hitInfo1.distance < 15)
-            enemy = hitInfo1.collider.GetComponent<Enemy>();
+        if (hitInfo.distance < 15)
+            enemy = hitInfo.collider.GetComponent<Enemy>();
     }
 
     public virtual void Bomb()
