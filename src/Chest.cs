@@ -82,7 +82,7 @@ public class Chest : MonoBehaviour
 	    	
 		float posX = (Screen.width-boxWidth)/2;
 		float posY = ((Screen.height)-boxHeight)/2;
-		Rect windowRect = new Rect(posX, posY, boxWidth, boxHeight);
+		Rect labelRect = new Rect(posX, posY, boxWidth, boxHeight);
 		
 		GUIStyle style = new GUIStyle();
 		style.fontSize = 20;
@@ -90,7 +90,7 @@ public class Chest : MonoBehaviour
 		style.normal.textColor = Color.white;
 		style.alignment = TextAnchor.UpperCenter;
 		
-		GUI.Label(windowRect,"Press F to Open the Chest",style);
+		GUI.Label(labelRect,"Press F to Open the Chest",style);
 	}
 	
 	public virtual void ShowWindowUI (){
