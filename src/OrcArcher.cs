@@ -237,13 +237,13 @@ public class OrcArcher : MonoBehaviour
 
     public virtual bool ShouldAttackBySword()
     {
-        bool shoudAttackBySword = Vector3.Distance(player.transform.position, transform.position) < 15;
-        if (shoudAttackBySword)
+        bool shouldAttackBySword = Vector3.Distance(player.transform.position, transform.position) < 15;
+        if (shouldAttackBySword)
         {
-            shoudAttackBySword = !animation.IsPlaying("melee_attack1");	
+            shouldAttackBySword = !animation.IsPlaying("melee_attack1");	
         }
 
-        return shoudAttackBySword;
+        return shouldAttackBySword;
     }
 
     public virtual bool ShouldAttackByArrow()
