@@ -10,13 +10,13 @@ public class Spawner : MonoBehaviour
 	public GameObject monsterSmall;
 	internal int total;
 	private int previousSpawnIndex;
-	private bool isSpawnedBig;
+	private bool isNextBig;
 	
     public virtual void Start()
     {
         total = 0;
 		previousSpawnIndex = -1;
-		isSpawnedBig = false;
+		isNextBig = false;
 		
 		// Starts with two monsters. Every kill then adds one, up to 20 in total.
 		Spawn();
@@ -33,7 +33,7 @@ public class Spawner : MonoBehaviour
 		// small. This needs at least one spawn point.
 		GameObject spawnPoint = spawnPoints[previousSpawnIndex + 1];
 	
-		if(isSpawnedBig)
+		if(isNextBig)
 			Instantiate(monsterBig,spawnPoint.transform.position,Quaternion.identity);
 		else 
 			Instantiate(monsterSmall,spawnPoint.transform.position,Quaternion.identity);
@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour
 		previousSpawnIndex++;
 		if(previousSpawnIndex == spawnPoints.Length-1)
 			previousSpawnIndex = -1;
-		isSpawnedBig = !isSpawnedBig;
+		isNextBig = !isNextBig;
 		
 		total++;
     }
